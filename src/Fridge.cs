@@ -1,0 +1,108 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// A fridge door and bed; m_Open true spawns a body and opens, m_Open false slides the bed back and
+/// closes.
+/// </summary>
+public class Fridge : MonoBehaviour
+{
+
+    public float m_TimetoOpenDoor = 1.5f;
+    public float m_TimetoOpenBed = 1.5f;
+    public float m_OutDistance = 1.5f;
+    public float m_OpenRotation = 90;
+
+    public GameObject DeadBody;
+
+    private GameObject m_DeadBed;
+    private GameObject m_Door;
+
+    public bool m_Open;
+    public bool m_AlreadyOpen;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        // Relies on child order: child 0 is the door and child 2 is the bed.
+        m_Door = transform.GetChild(0).gameObject;
+        m_DeadBed = transform.GetChild(2).gameObject;
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        // m_AlreadyOpen makes each open and close fire once per change of m_Open rather than every
+        // frame.
+        if (m_Open && m_AlreadyOpen == false)
+        {
+            // The body is parented to the bed so it slides out with it.
+            GameObject deadbody = Instantiate(DeadBody, m_DeadBed.transform.position + new Vector3(0.1f, 0.2f, 0), Quaternion.Euler(0, 180, 0));
+            deadbody.transform.parent = m_DeadBed.transform;
+            deadbody.GetComponent<BodyManager>().m_FridgeScript = GetComponent<Fridge>();
+            StartCoroutine(Rotate());
+            m_AlreadyOpen = true;
+        }
+        if (m_AlreadyOpen == true && m_Open == false)
+        {
+            StartCoroutine(MoveBedInvert());
+            m_AlreadyOpen = false;
+        }
+    }
+
+    IEnumerator Rotate()
+    {
+        float startTime = Time.time;
+        Quaternion startrotation = m_Door.transform.rotation;
+        while (Time.time - startTime <= m_TimetoOpenDoor)
+        {
+            // Builds Euler angles from raw quaternion components, not degrees; the door sweeps
+            // from 90 to 90 + m_OpenRotation on top of that.
+            m_Door.transform.rotation = Quaternion.Euler(startrotation.x, Mathf.Lerp(startrotation.y + 90, startrotation.y + m_OpenRotation + 90, (Time.time - startTime) / m_TimetoOpenDoor), startrotation.z);
+            yield return 1;
+        }
+        // The bed only slides out after the door has finished opening.
+        StartCoroutine(MoveBed());
+        yield break;
+    }
+
+    IEnumerator MoveBed()
+    {
+        float startTime = Time.time;
+        Vector3 startPos = m_DeadBed.transform.localPosition;
+        while (Time.time - startTime <= m_TimetoOpenBed)
+        {
+            // Moves the bed to x = m_OutDistance in local space, e.g. 1.5 over 1.5 s.
+            m_DeadBed.transform.localPosition = Vector3.Lerp(startPos, new Vector3(m_OutDistance, startPos.y, startPos.z), (Time.time - startTime) / m_TimetoOpenBed);
+            yield return 1;
+        }
+        yield break;
+    }
+
+    IEnumerator MoveBedInvert()
+    {
+        float startTime = Time.time;
+        Vector3 startPos = m_DeadBed.transform.localPosition;
+        while (Time.time - startTime <= m_TimetoOpenBed)
+        {
+            m_DeadBed.transform.localPosition = Vector3.Lerp(startPos, new Vector3(-m_OutDistance, startPos.y, startPos.z), (Time.time - startTime) / m_TimetoOpenBed);
+            yield return 1;
+        }
+        // Reverse order of opening: bed back first, then door.
+        StartCoroutine(RotateInvert());
+        yield break;
+    }
+
+    IEnumerator RotateInvert()
+    {
+        float startTime = Time.time;
+        Quaternion startrotation = m_Door.transform.rotation;
+        while (Time.time - startTime <= m_TimetoOpenDoor)
+        {
+            m_Door.transform.rotation = Quaternion.Euler(startrotation.x, Mathf.Lerp(startrotation.y + m_OpenRotation + 90, startrotation.y + 90, (Time.time - startTime) / m_TimetoOpenDoor), startrotation.z);
+            yield return 1;
+        }
+        yield break;
+    }
+}
