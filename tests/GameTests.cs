@@ -10,6 +10,7 @@ public class GameTests
     static void Start(int scene) => Host.Start(Scenes.Build, scene);
     static string Do(params string[] lines) => string.Concat(lines.Select(Program.Do));
     static T[] All<T>() where T : Object => Object.FindObjectsOfType<T>();
+    static Transform Player => PlayerMove.s_Player.transform;
 
     [Fact]
     public void AfterTheIntroThreeFridgesOpenNeverBothOfAPairEachWithItsBodyOnTheBed()
@@ -26,5 +27,140 @@ public class GameTests
             Assert.Equal(MemberObject.MemberType.Torso, body.transform.GetChild(5).GetComponent<MemberManager>().m_MemberType.m_Memberchoice);
         }
         Assert.Equal(3, All<BodyManager>().Length);
+    }
+
+    static float Step()
+    {
+        float x = Player.position.x;
+        Do("run 1");
+        return Player.position.x - x;
+    }
+
+    [Fact]
+    public void AxesMoveAndTurnThePlayerAndFire1DashesOnlyAfterTheCooldown()
+    {
+        Start(1);
+        Do("run 160", "axis Horizontal 1", "run 5");
+        Assert.Equal(0.1f, Step(), 3);
+        Assert.Equal(1f, Player.forward.x, 3);
+        var animator = Player.GetComponent<Animator>();
+        Assert.True(animator.Bools["Run"] && !animator.Bools["Idle"]);
+        Do("press Fire1", "run 1", "release Fire1");
+        Assert.Equal(0.7f, Step(), 3);
+        Do("run 15");
+        Assert.Equal(0.1f, Step(), 3);
+        Do("press Fire1", "run 2", "release Fire1");
+        Assert.Equal(0.1f, Step(), 3);
+        Do("run 80", "press Fire1", "run 2", "release Fire1");
+        Assert.Equal(0.7f, Step(), 3);
+        Do("axis Horizontal 0", "run 2");
+        Assert.True(!animator.Bools["Run"] && animator.Bools["Idle"]);
+    }
+
+    [Fact]
+    public void TwoMembersOfEachLimbFallToTheGroundAndADestroyedOneIsRespawned()
+    {
+        Start(1);
+        Do("run 160", "run 100");
+        var spawner = All<MemberSpawner>()[0];
+        var lists = new[] { spawner.m_Heads, spawner.m_LeftArms, spawner.m_RightArms, spawner.m_LeftLegs, spawner.m_RightLegs };
+        Assert.All(lists, list => Assert.Equal(2, list.Count));
+        Assert.All(All<MemberManager>().Where(m => !m.transform.parent), m => Assert.Equal(0f, m.transform.position.y));
+        Object.Destroy(spawner.m_LeftLegs[0].gameObject);
+        Do("run 3");
+        Assert.Equal(2, spawner.m_LeftLegs.Count(t => t));
+        Assert.Equal(10, All<MemberManager>().Count(m => !m.transform.parent));
+    }
+
+    /// <summary>Puts the member beside the player, who takes it with Fire2 and lets go.</summary>
+    static void TakeAndRelease(Transform member)
+    {
+        member.position = Player.position + new Vector3(1, 0, 0);
+        Do("press Fire2", "run 2", "release Fire2", "run 1");
+    }
+
+    [Fact]
+    public void Fire2TakesTheNearestLooseMemberAndReleaseDropsIt()
+    {
+        Start(1);
+        Do("run 200");
+        Player.position = new Vector3(0, 0, -20);
+        Do("press Fire2", "run 2");
+        Assert.False(PlayerMove.s_Player.m_Busy);
+        var member = All<MemberSpawner>()[0].m_Heads[0];
+        member.position = new Vector3(1.5f, 0, -20);
+        Do("release Fire2", "run 1", "press Fire2", "run 2");
+        Assert.Equal(Player, member.parent);
+        Assert.Equal(RigidbodyConstraints.FreezeAll, member.GetComponent<Rigidbody>().constraints);
+        Assert.Equal(2.2f, member.position.y, 3);
+        Do("release Fire2", "run 2");
+        Assert.Null(member.parent);
+        Do("run 40");
+        Assert.Equal(0f, member.position.y);
+    }
+
+    /// <summary>After the intro and the beds' slide out, the player stands by the first body.</summary>
+    static BodyManager AtBody()
+    {
+        Start(1);
+        Do("run 310");
+        var body = All<BodyManager>()[0];
+        Player.position = new Vector3(body.transform.position.x, 0, body.transform.position.z);
+        return body;
+    }
+
+    [Fact]
+    public void ReleasingNearABodyPutsTheMemberInItsFreeSlotAndATakenSlotLeavesItWithThePlayer()
+    {
+        var body = AtBody();
+        var spawner = All<MemberSpawner>()[0];
+        var head = spawner.m_Heads[0];
+        TakeAndRelease(head);
+        Assert.Equal(body.m_HeadPos, head.parent);
+        Assert.True(body.m_Head.m_InBody);
+        Assert.Contains(body.m_Head, body.m_BodyList);
+        Assert.Contains("ScoreText (0.00, 0.00, 0.00) text \"10\"", Do("run 1"));
+        Assert.Single(Host.Objects, o => o.name == "10PointsVFX(Clone)");
+        Do("run 100");
+        Assert.DoesNotContain(Host.Objects, o => o.name == "10PointsVFX(Clone)");
+
+        var second = spawner.m_Heads[1];
+        second.position = Player.position + new Vector3(1, 0, 0);
+        Do("press Fire2", "run 2", "release Fire2", "run 1");
+        Assert.Equal(Player, second.parent);
+        Assert.Equal(head, body.m_Head.transform);
+        Assert.Equal(10, GameManager.s_Instance.m_Score);
+    }
+
+    [Fact]
+    public void Fire2NearAFullBodyGivesTheBonusAndClosesItsFridge()
+    {
+        var body = AtBody();
+        var spawner = All<MemberSpawner>()[0];
+        foreach (var list in new[] { spawner.m_Heads, spawner.m_LeftArms, spawner.m_RightArms, spawner.m_LeftLegs, spawner.m_RightLegs })
+        {
+            TakeAndRelease(list[0]);
+            Do("run 1");
+        }
+        Assert.Equal(BodyManager.c_BodyType.Full, body.m_BodyState);
+        Do("press Fire2", "run 1", "release Fire2");
+        Assert.Equal(100, GameManager.s_Instance.m_Score);
+        Assert.Single(Host.Objects, o => o.name == "50PointsVFX(Clone)");
+        var fridge = body.m_FridgeScript.transform;
+        Assert.Equal(-1f, fridge.GetChild(0).forward.z, 2);
+        Do("run 76");
+        Assert.Equal(-1.5f, fridge.GetChild(2).localPosition.x, 2);
+        Assert.Equal(-1f, fridge.GetChild(0).forward.z, 2);
+        Do("run 76");
+        Assert.Equal(1f, fridge.GetChild(0).forward.x, 2);
+    }
+
+    [Fact]
+    public void TheCameraFollowsThePlayerAtItsOffset()
+    {
+        Start(1);
+        Do("run 160", "axis Horizontal 1", "axis Vertical -1", "run 100", "axis Horizontal 0", "axis Vertical 0", "run 100");
+        var camera = All<CameraManager>()[0];
+        Assert.Equal(0f, Vector3.Distance(camera.transform.position, Player.position + camera.m_CamOffset), 2);
     }
 }
