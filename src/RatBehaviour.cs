@@ -38,8 +38,8 @@ public class RatBehaviour : MonoBehaviour
     public GameObject m_DieVfx;
     public void Update()
     {
-        // Carrying forces Hiding at the start of every frame.
-        if(m_Carry == true)
+        // Carrying forces Hiding at the start of every frame, until the rat is home or dead.
+        if(m_Carry == true && m_RatState < c_RatState.RatWin)
         {
             m_RatState = c_RatState.Hiding;
         }

@@ -99,11 +99,15 @@ public class GameTests
         Assert.Equal(0f, member.position.y);
     }
 
-    /// <summary>After the intro and the beds' slide out, the player stands by the first body.</summary>
+    /// <summary>After the intro and the beds' slide out, the player stands by the first body; the loose members lie out of reach.</summary>
     static BodyManager AtBody()
     {
         Start(1);
         Do("run 310");
+        foreach (var member in All<MemberManager>().Where(m => !m.transform.parent))
+        {
+            member.transform.position = new Vector3(-30, 0, 0);
+        }
         var body = All<BodyManager>()[0];
         Player.position = new Vector3(body.transform.position.x, 0, body.transform.position.z);
         return body;
@@ -162,5 +166,50 @@ public class GameTests
         Do("run 160", "axis Horizontal 1", "axis Vertical -1", "run 100", "axis Horizontal 0", "axis Vertical 0", "run 100");
         var camera = All<CameraManager>()[0];
         Assert.Equal(0f, Vector3.Distance(camera.transform.position, Player.position + camera.m_CamOffset), 2);
+    }
+
+    /// <summary>A head is put in a body, then the game runs until a rat has taken it.</summary>
+    static Transform StolenHead(out BodyManager body)
+    {
+        body = AtBody();
+        var head = All<MemberSpawner>()[0].m_Heads[0];
+        TakeAndRelease(head);
+        Player.position = new Vector3(0, 0, -20);
+        for (int i = 0; i < 1000 && !head.parent.GetComponent<RatBehaviour>(); i++)
+        {
+            Do("run 1");
+        }
+        return head;
+    }
+
+    [Fact]
+    public void ARatStealsAMemberFromABodyCarriesItHomeAndVanishesWithIt()
+    {
+        var head = StolenHead(out var body);
+        var rat = head.parent.GetComponent<RatBehaviour>();
+        Assert.True(rat.m_Carry);
+        Assert.Null(body.m_Head);
+        Assert.Empty(body.m_BodyList);
+        Assert.Equal(1f, head.localPosition.y);
+        for (int i = 0; i < 1000 && head; i++)
+        {
+            Do("run 1");
+        }
+        Assert.False(head || rat);
+        Do("run 2");
+        Assert.Equal(2, All<MemberSpawner>()[0].m_Heads.Count(t => t));
+    }
+
+    [Fact]
+    public void ARatThatTouchesThePlayerDiesWithWhatItCarriesForFivePoints()
+    {
+        var head = StolenHead(out _);
+        Player.position = head.parent.position;
+        Do("run 1");
+        Assert.Equal(15, GameManager.s_Instance.m_Score);
+        Assert.False(head || All<RatBehaviour>().Any());
+        Assert.Single(Host.Objects, o => o.name == "DieVFX(Clone)");
+        Do("run 50");
+        Assert.DoesNotContain(Host.Objects, o => o.name == "DieVFX(Clone)");
     }
 }
