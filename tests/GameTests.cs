@@ -212,4 +212,64 @@ public class GameTests
         Do("run 50");
         Assert.DoesNotContain(Host.Objects, o => o.name == "DieVFX(Clone)");
     }
+
+    [Fact]
+    public void MenuButtonsSwapThePanelsRestartLoadsTheGameAndQuitEnds()
+    {
+        Start(0);
+        var menu = All<GameManager>()[0];
+        Do("run 1", "click CommandMenu");
+        Assert.True(!menu.m_MainMenu.activeSelf && menu.m_CommandesMenu.activeSelf);
+        Do("click MainMenu");
+        Assert.True(menu.m_MainMenu.activeSelf && !menu.m_CommandesMenu.activeSelf);
+        Do("click Restart", "run 1");
+        Assert.Single(All<PlayerMove>());
+        Assert.Equal("quit\n", Do("click Quit"));
+        Assert.True(Host.Quitting);
+    }
+
+    [Fact]
+    public void TheIntroCountsDownFrozenThenTheRoundRunsToTheEndPanel()
+    {
+        Start(1);
+        var gm = All<GameManager>()[0];
+        var member = All<MemberSpawner>()[0];
+        Assert.Contains("Three (0.00, 0.00, 0.00) text \"3\"", Do("run 1"));
+        Assert.Contains("Two (0.00, 0.00, 0.00) text \"2\"", Do("run 50"));
+        Assert.Contains("One (0.00, 0.00, 0.00) text \"1\"", Do("run 50"));
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal(0f, Time.time);
+        Do("run 50");
+        Assert.True(Time.timeScale == 1 && !gm.m_One.enabled);
+        Assert.Contains("CountDown (0.00, 0.00, 0.00) in CountDownobj text \"59\"", Do("run 50"));
+        Do("run 2900");
+        Assert.True(gm.m_CountDownobj.activeSelf);
+        Do("run 100");
+        Assert.True(!gm.m_CountDownobj.activeSelf && gm.m_EndScore.activeSelf);
+        Assert.Equal(0f, Time.timeScale);
+    }
+
+    [Fact]
+    public void WithoutTheIntroTextsTheGameStaysPaused()
+    {
+        Start(1);
+        All<GameManager>()[0].m_Two = null;
+        Do("run 200");
+        Assert.Equal(0f, Time.timeScale);
+    }
+
+    [Fact]
+    public void RestartGivesAFreshRound()
+    {
+        Start(1);
+        Do("run 160");
+        var old = PlayerMove.s_Player;
+        GameManager.s_Instance.AddScore(20);
+        Do("click Restart", "run 2");
+        Assert.False(old);
+        Assert.Equal(0, GameManager.s_Instance.m_Score);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.True(GameManager.s_Instance.m_Three.enabled);
+        Assert.Equal(13, Host.Objects.Count(o => o.name.StartsWith("Fridge")));
+    }
 }
