@@ -272,4 +272,35 @@ public class GameTests
         Assert.True(GameManager.s_Instance.m_Three.enabled);
         Assert.Equal(13, Host.Objects.Count(o => o.name.StartsWith("Fridge")));
     }
+
+    [Fact]
+    public void ABallShotAtTheShieldMarksTheHitInItsOwnMaterialThenFades()
+    {
+        Start(2);
+        var shield = All<ValraTix.ForceShieldImpactDetection>()[0];
+        var values = shield.GetComponent<Renderer>().material.Values;
+        Do("mouse 960 540", "press Fire1", "run 1", "release Fire1", "run 14");
+        Assert.False(values.ContainsKey("_HitTime"));
+        Do("run 1");
+        var hit = (Vector4)values["_HitPosition"];
+        Assert.InRange(new Vector3(hit.x, hit.y, hit.z).magnitude, 1.75f, 2.25f);
+        Assert.True(hit.z < -1.5f && hit.y < 0);
+        Assert.Equal(480f, values["_HitTime"]);
+        Do("run 10");
+        Assert.Equal(280f, values["_HitTime"]);
+        Do("run 20");
+        Assert.Equal(0f, values["_HitTime"]);
+    }
+
+    [Fact]
+    public void ABallAimedAwayMissesAndIsGoneAfterFiveSeconds()
+    {
+        Start(2);
+        var shield = All<ValraTix.ForceShieldImpactDetection>()[0];
+        Do("mouse 0 0", "press Fire1", "run 1", "release Fire1", "run 247");
+        Assert.Single(All<ValraTix.ForceShieldDestroyBall>());
+        Do("run 5");
+        Assert.Empty(All<ValraTix.ForceShieldDestroyBall>());
+        Assert.False(shield.GetComponent<Renderer>().material.Values.ContainsKey("_HitTime"));
+    }
 }
