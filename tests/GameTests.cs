@@ -1,4 +1,5 @@
 // Drives the example's scenes with typed commands, as a player at the start program would.
+using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -9,7 +10,7 @@ public class GameTests
 {
     static void Start(int scene) => Host.Start(Scenes.Build, scene);
     static string Do(params string[] lines) => string.Concat(lines.Select(Program.Do));
-    static T[] All<T>() where T : Object => Object.FindObjectsOfType<T>();
+    static T[] All<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectsOfType<T>();
     static Transform Player => PlayerMove.s_Player.transform;
 
     [Fact]
@@ -66,7 +67,7 @@ public class GameTests
         var lists = new[] { spawner.m_Heads, spawner.m_LeftArms, spawner.m_RightArms, spawner.m_LeftLegs, spawner.m_RightLegs };
         Assert.All(lists, list => Assert.Equal(2, list.Count));
         Assert.All(All<MemberManager>().Where(m => !m.transform.parent), m => Assert.Equal(0f, m.transform.position.y));
-        Object.Destroy(spawner.m_LeftLegs[0].gameObject);
+        UnityEngine.Object.Destroy(spawner.m_LeftLegs[0].gameObject);
         Do("run 3");
         Assert.Equal(2, spawner.m_LeftLegs.Count(t => t));
         Assert.Equal(10, All<MemberManager>().Count(m => !m.transform.parent));
@@ -302,5 +303,39 @@ public class GameTests
         Do("run 5");
         Assert.Empty(All<ValraTix.ForceShieldDestroyBall>());
         Assert.False(shield.GetComponent<Renderer>().material.Values.ContainsKey("_HitTime"));
+    }
+
+    [Fact]
+    public void ThePostProcessCameraBlitsThroughItsMaterialAndTurnsOffWithoutOne()
+    {
+        Start(3);
+        Assert.EndsWith("blit: camera image -> screen through PostProcess\n", Do("run 2"));
+        Start(3);
+        var post = All<PostProcessExample>()[0];
+        post.PostProcessMat = null;
+        Assert.DoesNotContain("blit", Do("run 2"));
+        Assert.False(post.enabled);
+    }
+
+    [Fact]
+    public void GpuInstancingMakesAThousandInstancesEachWithItsOwnColour()
+    {
+        Start(4);
+        Do("run 1");
+        var cubes = All<MeshRenderer>();
+        Assert.Equal(1000, cubes.Length);
+        Assert.True(cubes[0].sharedMaterial.enableInstancing);
+        Assert.All(cubes, c => Assert.True(MathF.Abs(c.transform.position.x) <= 4 && MathF.Abs(c.transform.position.z) <= 4
+            && c.transform.position.y >= 0 && c.transform.position.y <= 8));
+        Assert.True(cubes.Select(c => c.Block["_Color"]).Distinct().Count() > 990);
+    }
+
+    [Fact]
+    public void TheSpriteMaskPutsTheSpritesInnerUVsOnTheSharedMaterial()
+    {
+        Start(5);
+        Do("run 1");
+        var uvs = (Vector4)All<SpriteRenderer>()[0].sharedMaterial.Values["_CustomUVS"];
+        Assert.Equal((72 / 256f, 48 / 256f, 168 / 256f, 124 / 256f), (uvs.x, uvs.y, uvs.z, uvs.w));
     }
 }
