@@ -220,9 +220,9 @@ public class GameTests
         Start(0);
         var menu = All<GameManager>()[0];
         Do("run 1", "click CommandMenu");
-        Assert.True(!menu.m_MainMenu.activeSelf && menu.m_CommandesMenu.activeSelf);
+        Assert.True(!menu.m_MainMenu.activeInHierarchy && menu.m_CommandesMenu.activeInHierarchy);
         Do("click MainMenu");
-        Assert.True(menu.m_MainMenu.activeSelf && !menu.m_CommandesMenu.activeSelf);
+        Assert.True(menu.m_MainMenu.activeInHierarchy && !menu.m_CommandesMenu.activeInHierarchy);
         Do("click Restart", "run 1");
         Assert.Single(All<PlayerMove>());
         Assert.Equal("quit\n", Do("click Quit"));
@@ -244,9 +244,9 @@ public class GameTests
         Assert.True(Time.timeScale == 1 && !gm.m_One.enabled);
         Assert.Contains("CountDown (0.00, 0.00, 0.00) in CountDownobj text \"59\"", Do("run 50"));
         Do("run 2900");
-        Assert.True(gm.m_CountDownobj.activeSelf);
+        Assert.True(gm.m_CountDownobj.activeInHierarchy);
         Do("run 100");
-        Assert.True(!gm.m_CountDownobj.activeSelf && gm.m_EndScore.activeSelf);
+        Assert.True(!gm.m_CountDownobj.activeInHierarchy && gm.m_EndScore.activeInHierarchy);
         Assert.Equal(0f, Time.timeScale);
     }
 

@@ -65,7 +65,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get; }
-        public bool activeSelf => m_Active;
         public bool activeInHierarchy => m_Active && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
         public void SetActive(bool value) => m_Active = value;
 
@@ -80,7 +79,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => m_Components.OfType<T>().FirstOrDefault();
-        public bool CompareTag(string tag) => this.tag == tag;
     }
 
     public class Component : Object
@@ -88,9 +86,8 @@ namespace UnityEngine
         [NonSerialized] internal GameObject m_GameObject;
         public GameObject gameObject => m_GameObject;
         public Transform transform => m_GameObject.transform;
-        public string tag => m_GameObject.tag;
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-        public bool CompareTag(string tag) => m_GameObject.CompareTag(tag);
+        public bool CompareTag(string tag) => m_GameObject.tag == tag;
     }
 
     public class Behaviour : Component
