@@ -83,10 +83,8 @@ public static class Scenes
         player.AddComponent<SphereCollider>();
         player.AddComponent<PlayerMove>().CarryPos = new Vector3(0, 2.2f, 0);
 
-        var camera = Make("Main Camera", new Vector3(0, 12, -10));
-        camera.tag = "MainCamera";
+        var camera = MainCamera(new Vector3(0, 12, -10)).gameObject;
         camera.transform.rotation = Quaternion.Euler(50, 0, 0);
-        camera.AddComponent<Camera>();
         var follow = camera.AddComponent<CameraManager>();
         follow.m_CamOffset = new Vector3(0, 12, -10);
         follow.m_FollowSpeed = 0.1f;
@@ -144,11 +142,11 @@ public static class Scenes
         rats.m_Rat = Host.MakeAsset(rat);
     }
 
-    static void MainCamera(Vector3 position)
+    static Camera MainCamera(Vector3 position)
     {
         var camera = Make("Main Camera", position);
         camera.tag = "MainCamera";
-        camera.AddComponent<Camera>();
+        return camera.AddComponent<Camera>();
     }
 
     static void ForceShield()
@@ -170,8 +168,7 @@ public static class Scenes
 
     static void PostProcess()
     {
-        MainCamera(new Vector3(0, 1, -10));
-        Object.FindObjectsOfType<Camera>()[0].gameObject.AddComponent<PostProcessExample>().PostProcessMat = new Material("PostProcess");
+        MainCamera(new Vector3(0, 1, -10)).gameObject.AddComponent<PostProcessExample>().PostProcessMat = new Material("PostProcess");
     }
 
     static void GpuInstancing()
