@@ -78,6 +78,7 @@ public class PlayerMove : MonoBehaviour
             {
                  m_DashAuthorisation = true;
                 mDashCooldownLock = true;
+                mDashCooldownTimer = 0;
             }
         }
         if (m_DashAuthorisation)
@@ -109,8 +110,8 @@ public class PlayerMove : MonoBehaviour
                 minOneBodyPart = false;
                 Collider[] hitColliders = Physics.OverlapSphere(transform.position, 2, m_LayerMask);
 
-                // Starts at the sphere radius, so any part found inside it can become the nearest.
-                float smallestValue = 2;
+                // Starts above any distance, so the nearest part found is always the one taken.
+                float smallestValue = float.MaxValue;
                 int nbr = 0;
 
                 for (int i = 0; i < hitColliders.Length; i++)
@@ -126,8 +127,7 @@ public class PlayerMove : MonoBehaviour
                     }
                 }
 
-                // nbr stays 0 if no part was closer, so the check reads the component of
-                // hitColliders[0].
+                // nbr is the nearest body part whenever one was found.
                 if (minOneBodyPart && hitColliders[nbr].GetComponent<MemberManager>().m_InBody == false)
                 {
                     m_Busy = true;

@@ -41,14 +41,14 @@ public class GameTests
     public void AxesMoveAndTurnThePlayerAndFire1DashesOnlyAfterTheCooldown()
     {
         Start(1);
-        Do("run 160", "axis Horizontal 1", "run 5");
+        Do("run 160", "axis Horizontal 1", "run 60");
         Assert.Equal(0.1f, Step(), 3);
         Assert.Equal(1f, Player.forward.x, 3);
         var animator = Player.GetComponent<Animator>();
         Assert.True(animator.Bools["Run"] && !animator.Bools["Idle"]);
         Do("press Fire1", "run 1", "release Fire1");
         Assert.Equal(0.7f, Step(), 3);
-        Do("run 15");
+        Do("run 25");
         Assert.Equal(0.1f, Step(), 3);
         Do("press Fire1", "run 2", "release Fire1");
         Assert.Equal(0.1f, Step(), 3);
