@@ -117,11 +117,11 @@ public static class Scenes
         for (int i = 0; i < 12; i++)
         {
             var fridge = Make("Fridge" + i, new Vector3(-11 + 2 * i, 0, 8), fm.transform);
-            fridge.transform.rotation = Quaternion.Euler(0, 90, 0);
             Make("Door", new Vector3(0.6f, 1, 0), fridge.transform);
             Make("Case", new Vector3(0, 1, 0), fridge.transform);
             var fr = fridge.AddComponent<Fridge>();
-            Make("Bed", new Vector3(-fr.m_OutDistance, 1, 0), fridge.transform);
+            Make("Bed", new Vector3(0, 1, 0), fridge.transform);
+            fridge.transform.rotation = Quaternion.Euler(0, 90, 0);
             fr.DeadBody = body;
             fm.m_Fridge[i] = fridge;
         }

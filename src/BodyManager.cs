@@ -113,7 +113,7 @@ public class BodyManager : MonoBehaviour
 
                 if (Vector3.Distance(m_Player.position, gameObject.transform.position) <= m_MinDistance)
                 {
-                    if (Input.GetButtonDown("Fire2") && !PlayerMove.s_Player.m_Busy)
+                    if (Input.GetButtonDown("Fire2") && !PlayerMove.s_Player.m_Busy && m_FridgeScript.m_Open)
                 {
                        Finish();
                         break;

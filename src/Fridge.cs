@@ -18,6 +18,7 @@ public class Fridge : MonoBehaviour
 
     private GameObject m_DeadBed;
     private GameObject m_Door;
+    private Vector3 m_DeadBedStartPos;
 
     public bool m_Open;
     public bool m_AlreadyOpen;
@@ -28,6 +29,7 @@ public class Fridge : MonoBehaviour
         // Relies on child order: child 0 is the door and child 2 is the bed.
         m_Door = transform.GetChild(0).gameObject;
         m_DeadBed = transform.GetChild(2).gameObject;
+        m_DeadBedStartPos = m_DeadBed.transform.localPosition;
     }
 
     // Update is called once per frame
@@ -57,9 +59,8 @@ public class Fridge : MonoBehaviour
         Quaternion startrotation = m_Door.transform.rotation;
         while (Time.time - startTime <= m_TimetoOpenDoor)
         {
-            // Builds Euler angles from raw quaternion components, not degrees; the door sweeps
-            // from 90 to 90 + m_OpenRotation on top of that.
-            m_Door.transform.rotation = Quaternion.Euler(startrotation.x, Mathf.Lerp(startrotation.y + 90, startrotation.y + m_OpenRotation + 90, (Time.time - startTime) / m_TimetoOpenDoor), startrotation.z);
+            // The door swings by m_OpenRotation about y from the angle it stood at.
+            m_Door.transform.rotation = Quaternion.Euler(startrotation.eulerAngles.x, Mathf.Lerp(startrotation.eulerAngles.y, startrotation.eulerAngles.y + m_OpenRotation, (Time.time - startTime) / m_TimetoOpenDoor), startrotation.eulerAngles.z);
             yield return 1;
         }
         // The bed only slides out after the door has finished opening.
@@ -86,7 +87,7 @@ public class Fridge : MonoBehaviour
         Vector3 startPos = m_DeadBed.transform.localPosition;
         while (Time.time - startTime <= m_TimetoOpenBed)
         {
-            m_DeadBed.transform.localPosition = Vector3.Lerp(startPos, new Vector3(-m_OutDistance, startPos.y, startPos.z), (Time.time - startTime) / m_TimetoOpenBed);
+            m_DeadBed.transform.localPosition = Vector3.Lerp(startPos, m_DeadBedStartPos, (Time.time - startTime) / m_TimetoOpenBed);
             yield return 1;
         }
         // Reverse order of opening: bed back first, then door.
@@ -100,7 +101,7 @@ public class Fridge : MonoBehaviour
         Quaternion startrotation = m_Door.transform.rotation;
         while (Time.time - startTime <= m_TimetoOpenDoor)
         {
-            m_Door.transform.rotation = Quaternion.Euler(startrotation.x, Mathf.Lerp(startrotation.y + m_OpenRotation + 90, startrotation.y + 90, (Time.time - startTime) / m_TimetoOpenDoor), startrotation.z);
+            m_Door.transform.rotation = Quaternion.Euler(startrotation.eulerAngles.x, Mathf.Lerp(startrotation.eulerAngles.y, startrotation.eulerAngles.y - m_OpenRotation, (Time.time - startTime) / m_TimetoOpenDoor), startrotation.eulerAngles.z);
             yield return 1;
         }
         yield break;

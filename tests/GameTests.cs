@@ -14,10 +14,11 @@ public class GameTests
     static Transform Player => PlayerMove.s_Player.transform;
 
     [Fact]
-    public void AfterTheIntroThreeFridgesOpenNeverBothOfAPairEachWithItsBodyOnTheBed()
+    public void AfterTheIntroThreeFridgesOpenNeverBothOfAPairEachWithItsBodyOnTheBedAndItsDoorSwung()
     {
         Start(1);
-        Do("run 160");
+        All<FridgeManager>()[0].transform.rotation = Quaternion.Euler(0, 180, 0);
+        Do("run 240");
         var fridges = All<FridgeManager>()[0].m_Fridge;
         var open = Enumerable.Range(0, 12).Where(i => fridges[i].GetComponent<Fridge>().m_Open).ToList();
         Assert.Equal(3, open.Count);
@@ -26,6 +27,7 @@ public class GameTests
         {
             var body = fridges[i].transform.GetChild(2).GetChild(0).GetComponent<BodyManager>();
             Assert.Equal(MemberObject.MemberType.Torso, body.transform.GetChild(5).GetComponent<MemberManager>().m_MemberType.m_Memberchoice);
+            Assert.Equal(0f, Vector3.Distance(fridges[i].transform.GetChild(0).forward, fridges[i].transform.rotation * Vector3.right), 2);
         }
         Assert.Equal(3, All<BodyManager>().Length);
     }
@@ -138,7 +140,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Fire2NearAFullBodyGivesTheBonusAndClosesItsFridge()
+    public void Fire2NearAFullBodyGivesTheBonusOnceAndClosesItsFridge()
     {
         var body = AtBody();
         var spawner = All<MemberSpawner>()[0];
@@ -148,13 +150,13 @@ public class GameTests
             Do("run 1");
         }
         Assert.Equal(BodyManager.c_BodyType.Full, body.m_BodyState);
-        Do("press Fire2", "run 1", "release Fire2");
+        Do("press Fire2", "run 1", "release Fire2", "run 1", "press Fire2", "run 1", "release Fire2");
         Assert.Equal(100, GameManager.s_Instance.m_Score);
         Assert.Single(Host.Objects, o => o.name == "50PointsVFX(Clone)");
         var fridge = body.m_FridgeScript.transform;
         Assert.Equal(-1f, fridge.GetChild(0).forward.z, 2);
         Do("run 76");
-        Assert.Equal(-1.5f, fridge.GetChild(2).localPosition.x, 2);
+        Assert.Equal(0f, fridge.GetChild(2).localPosition.x, 2);
         Assert.Equal(-1f, fridge.GetChild(0).forward.z, 2);
         Do("run 76");
         Assert.Equal(1f, fridge.GetChild(0).forward.x, 2);

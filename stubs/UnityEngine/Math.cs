@@ -77,6 +77,19 @@ namespace UnityEngine
 
         public static Quaternion Euler(Vector3 euler) => Euler(euler.x, euler.y, euler.z);
 
+        /// <summary>Degrees in [0, 360), read back in Euler's order.</summary>
+        public Vector3 eulerAngles
+        {
+            get
+            {
+                Vector3 f = this * Vector3.forward, r = this * Vector3.right, u = this * Vector3.up;
+                const float deg = 180f / MathF.PI;
+                return new Vector3(Degrees(-MathF.Asin(Math.Clamp(f.y, -1f, 1f)) * deg), Degrees(MathF.Atan2(f.x, f.z) * deg), Degrees(MathF.Atan2(r.y, u.y) * deg));
+            }
+        }
+
+        static float Degrees(float angle) => (angle % 360 + 360) % 360;
+
         public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 
         internal static Quaternion LookRotation(Vector3 forward)
