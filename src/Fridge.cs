@@ -56,11 +56,11 @@ public class Fridge : MonoBehaviour
     IEnumerator Rotate()
     {
         float startTime = Time.time;
-        Quaternion startrotation = m_Door.transform.rotation;
+        Vector3 startrotation = m_Door.transform.rotation.eulerAngles;
         while (Time.time - startTime <= m_TimetoOpenDoor)
         {
             // The door swings by m_OpenRotation about y from the angle it stood at.
-            m_Door.transform.rotation = Quaternion.Euler(startrotation.eulerAngles.x, Mathf.Lerp(startrotation.eulerAngles.y, startrotation.eulerAngles.y + m_OpenRotation, (Time.time - startTime) / m_TimetoOpenDoor), startrotation.eulerAngles.z);
+            m_Door.transform.rotation = Quaternion.Euler(startrotation.x, Mathf.Lerp(startrotation.y, startrotation.y + m_OpenRotation, (Time.time - startTime) / m_TimetoOpenDoor), startrotation.z);
             yield return 1;
         }
         // The bed only slides out after the door has finished opening.
@@ -98,10 +98,10 @@ public class Fridge : MonoBehaviour
     IEnumerator RotateInvert()
     {
         float startTime = Time.time;
-        Quaternion startrotation = m_Door.transform.rotation;
+        Vector3 startrotation = m_Door.transform.rotation.eulerAngles;
         while (Time.time - startTime <= m_TimetoOpenDoor)
         {
-            m_Door.transform.rotation = Quaternion.Euler(startrotation.eulerAngles.x, Mathf.Lerp(startrotation.eulerAngles.y, startrotation.eulerAngles.y - m_OpenRotation, (Time.time - startTime) / m_TimetoOpenDoor), startrotation.eulerAngles.z);
+            m_Door.transform.rotation = Quaternion.Euler(startrotation.x, Mathf.Lerp(startrotation.y, startrotation.y - m_OpenRotation, (Time.time - startTime) / m_TimetoOpenDoor), startrotation.z);
             yield return 1;
         }
         yield break;
