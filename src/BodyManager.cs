@@ -58,9 +58,9 @@ public class BodyManager : MonoBehaviour
     {
         // The torso is a fixed child of the body; kinematic with collisions off so it is never
         // pushed or picked up like a loose member.
-        MemberManager m_Test1 = Instantiate(m_Torso, transform.position, transform.rotation, gameObject.transform);
-        m_Test1.GetComponent<Rigidbody>().isKinematic = true;
-        m_Test1.GetComponent<Rigidbody>().detectCollisions = false;
+        MemberManager m_SpawnedTorso = Instantiate(m_Torso, transform.position, transform.rotation, gameObject.transform);
+        m_SpawnedTorso.GetComponent<Rigidbody>().isKinematic = true;
+        m_SpawnedTorso.GetComponent<Rigidbody>().detectCollisions = false;
 
         m_Player = PlayerMove.s_Player.transform;
     }
