@@ -42,7 +42,7 @@ public class Fridge : MonoBehaviour
             // The body is parented to the bed so it slides out with it.
             GameObject deadbody = Instantiate(DeadBody, m_DeadBed.transform.position + new Vector3(0.1f, 0.2f, 0), Quaternion.Euler(0, 180, 0));
             deadbody.transform.parent = m_DeadBed.transform;
-            deadbody.GetComponent<BodyManager>().m_FridgeScript = GetComponent<Fridge>();
+            deadbody.GetComponent<BodyManager>().m_FridgeScript = this;
             StartCoroutine(Rotate());
             m_AlreadyOpen = true;
         }

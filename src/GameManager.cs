@@ -77,19 +77,19 @@ public class GameManager : MonoBehaviour
 
     IEnumerator BeginTimer()
     {
-        // Written as m_One && m_Three && (m_Two != null); if any is missing the game stays paused,
-        // since timescale is only reset here.
+        // If any of the three texts is missing the game stays paused, since timescale is only reset
+        // here.
         if (m_One && m_Three && m_Two != null)
         {
-            m_Three.GetComponent<TMP_Text>().enabled = true;
+            m_Three.enabled = true;
             yield return new WaitForSecondsRealtime(1f);
-            m_Three.GetComponent<TMP_Text>().enabled = false;
-            m_Two.GetComponent<TMP_Text>().enabled = true;
+            m_Three.enabled = false;
+            m_Two.enabled = true;
             yield return new WaitForSecondsRealtime(1f);
-            m_Two.GetComponent<TMP_Text>().enabled = false;
-            m_One.GetComponent<TMP_Text>().enabled = true;
+            m_Two.enabled = false;
+            m_One.enabled = true;
             yield return new WaitForSecondsRealtime(1f);
-            m_One.GetComponent<TMP_Text>().enabled = false;
+            m_One.enabled = false;
             Time.timeScale = 1;
         }
     }
